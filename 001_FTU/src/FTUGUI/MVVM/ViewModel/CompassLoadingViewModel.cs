@@ -1,0 +1,9 @@
+namespace GartaTix.MVVM.ViewModel
+{
+    public class CompassLoadingViewModel : ViewModelBase
+    {
+        public CompassLoadingViewModel()
+        {
+        }
+    }
+}

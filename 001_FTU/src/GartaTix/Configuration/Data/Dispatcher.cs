@@ -1,0 +1,10 @@
+namespace GartaTix.Application.Configuration.Data.Types
+{
+    public class Dispatcher
+    {
+        public string Name;
+        public string Endpoint;
+
+        public Dispatcher() { }
+    }
+}

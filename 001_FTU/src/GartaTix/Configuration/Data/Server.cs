@@ -1,0 +1,10 @@
+namespace GartaTix.Application.Configuration.Data.Types
+{
+    public class Server
+    {
+        public int ID;
+        public string Endpoint;
+
+        public Server() { }
+    }
+}

@@ -1,0 +1,9 @@
+namespace GartaTix.FTU.FunctionGroup
+{
+    interface IDisplayable
+    {
+        bool Checked { get; set; }
+
+        string Name { get; }     
+    }
+}

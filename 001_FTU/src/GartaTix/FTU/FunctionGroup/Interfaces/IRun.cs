@@ -1,0 +1,7 @@
+namespace GartaTix.FTU.FunctionGroup
+{
+    public interface IRun
+    {
+        ActionResult Run();
+    }
+}

@@ -1,0 +1,7 @@
+using GartaTix.MVVM.Model.Run;
+using System.Collections.Generic;
+
+namespace GartaTix.MVVM.ViewModel.Run
+{
+    public delegate void updateDelegate(List<StopProcess> newList);
+}

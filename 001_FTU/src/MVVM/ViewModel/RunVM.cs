@@ -1,0 +1,7 @@
+namespace GartaTix.MVVM.ViewModel
+{
+    enum RunVM
+    {
+        EXECUTE, STOP_PROCESS, FINISHED, ALVATEC_CRED, PROXY_CRED
+    }
+}
