@@ -5,6 +5,7 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
     using FTUTools.Windows;
     using log4net;
     using System;
+    using System.Configuration;
     using System.Linq;
     using System.Net;
     using System.Reflection;
@@ -37,31 +38,6 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
         }
     }
 
-    [System.Obsolete]
-    public class TestDataStreaming : ActionDisplay, IRun
-    {
-
-        CentralDispatcher dispatcher;
-
-        public TestDataStreaming(CentralDispatcher cd)
-        {
-            this.dispatcher = cd;
-            this.name = "Test Data Streaming";
-        }
-
-        public ActionResult Run()
-        {
-            ALVATECStream stream = new ALVATECStream();
-
-            foreach (MarqueeServer mr in dispatcher.GetRTServers())
-            {
-                stream.PingServer(mr);
-            }
-            return ActionResult.Success;
-        }
-    }
-
-
     public class TestMDSConnectivity : ActionDisplay, IRun
     {
         /// <summary>
@@ -78,6 +54,11 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
         /// MDS Path.
         /// </summary>
         private const string ADDRESS2 = "203.0.113.30";
+
+        /// <summary>
+        /// appSettings key of the MDS addresses (comma separated), replacing the two above.
+        /// </summary>
+        private const string MDS_ADDRESSES_SETTING = "MDSAddresses";
         /// <summary>
         /// Logger.
         /// </summary>
@@ -96,7 +77,8 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
 
             NetworkConnectivity netConnect = new NetworkConnectivity();
 
-            var list = new System.Collections.Generic.List<string>() { ADDRESS1, ADDRESS2 };
+            var configured = ConfigurationManager.AppSettings[MDS_ADDRESSES_SETTING];
+            var list = string.IsNullOrEmpty(configured) ? new System.Collections.Generic.List<string>() { ADDRESS1, ADDRESS2 } : configured.Split(',').ToList();
 
             foreach (var mdsServer in list)
             { 

@@ -7,7 +7,6 @@ using Microsoft.Win32;
 using System.ServiceModel;
 using log4net;
 using GartaTix.FTU.FunctionGroup;
-using GartaTix.FTU.WCFService;
 
 namespace GartaTix.Actions.CyveliaMessenger {
     public class ResetInstantMessengerCredentials : ActionDisplay, IRun {

@@ -8,7 +8,6 @@ using GartaTix.FTU.Implementation.Network;
 using GartaTix.FTU.FunctionGroup;
 
 using System.ServiceModel;
-using GartaTix.FTU.WCFService;
 
 namespace GartaTix.FTU.Actions.Network {
     public class TestACServers : ActionDisplay, IRun {
