@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using GartaTix.FTU.FunctionGroup;
+using GartaTix.MVVM.ViewModel;
+using GartaTix.MVVM.ViewModel.Run;
+using log4net.Config;
+using Microsoft.Win32;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace GartaTix.Tests
+{
+    /// <summary>
+    /// A CyveLia Workstation installed in temporary folders and the registry, removed again on Dispose.
+    /// </summary>
+    public sealed class Machine : IDisposable
+    {
+        public const string User = "jdoe";
+        public const string Serial = "123456";
+        public const string NetId = "jdoe@cyvelia.net";
+        public const string FileLocations = @"SOFTWARE\CyveLia\File Locations";
+
+        private static bool logConfigured;
+        private readonly List<Tuple<RegistryKey, string>> createdKeys = new List<Tuple<RegistryKey, string>>();
+
+        public readonly string Root = Path.Combine(Path.GetTempPath(), "ftu-" + Guid.NewGuid().ToString("N"));
+        public string CyveliaDir => Path.Combine(Root, "CyveLia");
+        public string CacheDir => Path.Combine(Root, "Cache");
+        public string ProgramDir => Path.Combine(Root, "Program");
+
+        /// <summary>
+        /// Installs the Workstation; signon files name the user unless withSignon is false.
+        /// </summary>
+        public Machine(bool withCache = true, bool withSignon = true)
+        {
+            if (!logConfigured)
+            {
+                XmlConfigurator.Configure(new MemoryStream(Properties.Resources.App));
+                logConfigured = true;
+            }
+            Directory.CreateDirectory(CyveliaDir);
+            Directory.CreateDirectory(ProgramDir);
+            var locations = SetValues(Registry.CurrentUser, FileLocations, "CyveLiaDir", CyveliaDir, "ProgramDir", ProgramDir);
+            if (withCache)
+            {
+                Directory.CreateDirectory(CacheDir);
+                locations.SetValue("CacheDir", CacheDir);
+            }
+            SetValues(Registry.CurrentUser, @"SOFTWARE\CyveLia\Setup", "MSI_PROD_CODE", "{00000000-FTU-TEST}");
+            if (withSignon)
+            {
+                File.WriteAllText(Path.Combine(CyveliaDir, "signon.fcr"), "{\"username\":\"" + User + "\",\"serial_number\":\"" + Serial + "\"}");
+                File.WriteAllText(Path.Combine(CyveliaDir, "signon.fid"), NetId + "\n");
+            }
+        }
+
+        /// <summary>
+        /// Creates the key (removed on Dispose) and sets name/value pairs in it.
+        /// </summary>
+        public RegistryKey SetValues(RegistryKey hive, string key, params object[] namesAndValues)
+        {
+            if (hive.OpenSubKey(key) == null)
+            {
+                createdKeys.Add(Tuple.Create(hive, key));
+            }
+            var created = hive.CreateSubKey(key);
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+            {
+                created.SetValue((string)namesAndValues[i], namesAndValues[i + 1]);
+            }
+            return created;
+        }
+
+        public string WriteFile(string relative, string contents = "x")
+        {
+            var path = Path.Combine(Root, relative);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            System.IO.File.WriteAllText(path, contents);
+            return path;
+        }
+
+        public void Dispose()
+        {
+            foreach (var key in createdKeys.AsEnumerable().Reverse())
+            {
+                key.Item1.DeleteSubKeyTree(key.Item2, false);
+            }
+            foreach (var root in new[] { @"SOFTWARE\CyveLia", @"SOFTWARE\Wow6432Node\CyveLia" })
+            {
+                if (Registry.CurrentUser.OpenSubKey(root)?.SubKeyCount == 0)
+                {
+                    Registry.CurrentUser.DeleteSubKeyTree(root, false);
+                }
+            }
+            Directory.Delete(Root, true);
+        }
+
+        /// <summary>
+        /// Checks the named actions on the Advanced screen, runs them and waits for the Finished screen.
+        /// </summary>
+        public static FinishedViewModel Run(MainViewModel main, params string[] actionNames)
+        {
+            var advanced = (AdvancedViewModel)main.CurrentMainViewModel;
+            foreach (var action in actionNames.Select(x => Action(advanced, x)))
+            {
+                action.Checked = true;
+                advanced.ContinueCheckCommand.Execute(action);
+            }
+            advanced.FixIssuesCommand.Execute(null);
+            return WaitForFinish((RunViewModel)main.CurrentMainViewModel);
+        }
+
+        public static ActionDisplay Action(AdvancedViewModel advanced, string name)
+        {
+            return advanced.ActionNodes.SelectMany(x => x.Actions).Single(x => x.Name == name);
+        }
+
+        public static FinishedViewModel WaitForFinish(RunViewModel run)
+        {
+            Assert.True(SpinWait.SpinUntil(() => run.CurrentRunViewModel is FinishedViewModel, TimeSpan.FromSeconds(90)), "run did not finish");
+            return (FinishedViewModel)run.CurrentRunViewModel;
+        }
+    }
+}
