@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using GartaTix.Application;
 using GartaTix.FTU.FunctionGroup;
 using GartaTix.MVVM.ViewModel;
 using GartaTix.MVVM.ViewModel.Run;
@@ -63,16 +64,42 @@ namespace GartaTix.Tests
         /// </summary>
         public RegistryKey SetValues(RegistryKey hive, string key, params object[] namesAndValues)
         {
-            if (hive.OpenSubKey(key) == null)
-            {
-                createdKeys.Add(Tuple.Create(hive, key));
-            }
+            Track(hive, key);
             var created = hive.CreateSubKey(key);
             for (int i = 0; i < namesAndValues.Length; i += 2)
             {
                 created.SetValue((string)namesAndValues[i], namesAndValues[i + 1]);
             }
             return created;
+        }
+
+        /// <summary>
+        /// Removes on Dispose the first missing key on the path of each key (keys the program will create).
+        /// </summary>
+        public void Track(RegistryKey hive, params string[] keys)
+        {
+            foreach (var key in keys)
+            {
+                var parts = key.Split('\\');
+                var missing = Enumerable.Range(1, parts.Length).Select(i => string.Join("\\", parts.Take(i))).FirstOrDefault(x => hive.OpenSubKey(x) == null);
+                if (missing != null)
+                {
+                    createdKeys.Add(Tuple.Create(hive, missing));
+                }
+            }
+        }
+
+        /// <summary>
+        /// Installs the Office Lite Add-in beside the Workstation, with its folders under Root/OfficeLite.
+        /// </summary>
+        public string InstallOfficeLite()
+        {
+            var officeLite = Path.Combine(Root, "OfficeLite");
+            SetValues(Registry.LocalMachine, @"SOFTWARE\CyveLiaExcelAddin\Setup", "MSI_PROD_CODE", "{00000000-FTU-TEST}");
+            SetValues(Registry.CurrentUser, @"SOFTWARE\CyveLiaExcelAddin\File Locations", "AlvatecAppDir", officeLite,
+                "AlvatecCacheDir", Path.Combine(officeLite, "Cache"), "AlvatecLogsDir", Path.Combine(officeLite, "Logs"),
+                "AlvatecUserDataDir", Path.Combine(officeLite, "UserData"));
+            return officeLite;
         }
 
         public string WriteFile(string relative, string contents = "x")
@@ -85,16 +112,10 @@ namespace GartaTix.Tests
 
         public void Dispose()
         {
+            CheckExcelAddin.bothWorkstationAndOfficeLiteInstalled = false;
             foreach (var key in createdKeys.AsEnumerable().Reverse())
             {
                 key.Item1.DeleteSubKeyTree(key.Item2, false);
-            }
-            foreach (var root in new[] { @"SOFTWARE\CyveLia", @"SOFTWARE\Wow6432Node\CyveLia" })
-            {
-                if (Registry.CurrentUser.OpenSubKey(root)?.SubKeyCount == 0)
-                {
-                    Registry.CurrentUser.DeleteSubKeyTree(root, false);
-                }
             }
             Directory.Delete(Root, true);
         }
@@ -121,7 +142,7 @@ namespace GartaTix.Tests
 
         public static FinishedViewModel WaitForFinish(RunViewModel run)
         {
-            Assert.True(SpinWait.SpinUntil(() => run.CurrentRunViewModel is FinishedViewModel, TimeSpan.FromSeconds(90)), "run did not finish");
+            Assert.True(SpinWait.SpinUntil(() => run.CurrentRunViewModel is FinishedViewModel, TimeSpan.FromSeconds(90)), "run did not finish: " + run.CurrentRunViewModel);
             return (FinishedViewModel)run.CurrentRunViewModel;
         }
     }

@@ -4,7 +4,9 @@ namespace GartaTix.FTU.Reporting
     using System.Collections.Generic;
     using System.Linq;
     using System.Reflection;
+    using System.Configuration;
     using System.ServiceModel;
+    using System.ServiceModel.Configuration;
     using GartaTix.FTU.FunctionGroup;
     using GartaTix.ReportingService;
     using log4net;
@@ -14,6 +16,8 @@ namespace GartaTix.FTU.Reporting
     /// </summary>
     public class ActionReporting
     {
+        private const string REPORTING_CONTRACT = "ReportingService.IFtuReportingService";
+
         private Dictionary<string, string> settings;
 
         private ILog logger = LogManager.GetLogger(MethodBase.GetCurrentMethod().DeclaringType);
@@ -44,7 +48,12 @@ namespace GartaTix.FTU.Reporting
             FtuReportingServiceClient client = null;
             try
             {
-                client = new FtuReportingServiceClient();
+                // The endpoint of the App.config is read here and handed to the client, as Mono's configured
+                // ClientBase cannot look the contract up in an assembly that holds WPF types.
+                var section = (ClientSection)ConfigurationManager.GetSection("system.serviceModel/client");
+                var endpoint = (section?.Endpoints.Cast<ChannelEndpointElement>() ?? Enumerable.Empty<ChannelEndpointElement>()).First(x => x.Contract == REPORTING_CONTRACT);
+                var binding = string.IsNullOrEmpty(endpoint.BindingConfiguration) ? new BasicHttpBinding() : new BasicHttpBinding(endpoint.BindingConfiguration);
+                client = new FtuReportingServiceClient(binding, new EndpointAddress(endpoint.Address));
                 client.ReportFTUActionTaken(history);
                 client.Close();
                 logger.InfoFormat("Reported {0} actions", history.Length);
@@ -52,16 +61,20 @@ namespace GartaTix.FTU.Reporting
             catch (CommunicationException e)
             {
                 logger.Error("Could not report the actions", e);
-                client.Abort();
+                client?.Abort();
             }
             catch (TimeoutException e)
             {
                 logger.Error("Reporting the actions timed out", e);
-                client.Abort();
+                client?.Abort();
             }
             catch (InvalidOperationException e)
             {
                 logger.Error("Reporting service endpoint is not configured", e);
+            }
+            catch (ConfigurationErrorsException e)
+            {
+                logger.Error("Reporting service configuration is invalid", e);
             }
         }
     }
