@@ -135,6 +135,16 @@ namespace GartaTix.Tests
             return WaitForFinish((RunViewModel)main.CurrentMainViewModel);
         }
 
+        /// <summary>
+        /// Starts the program, runs the one named action from the Advanced screen and waits for the Finished screen.
+        /// </summary>
+        public static FinishedViewModel RunAction(string name, out ActionDisplay action)
+        {
+            var main = new MainViewModel();
+            action = Action((AdvancedViewModel)main.CurrentMainViewModel, name);
+            return Run(main, name);
+        }
+
         public static ActionDisplay Action(AdvancedViewModel advanced, string name)
         {
             return advanced.ActionNodes.SelectMany(x => x.Actions).Single(x => x.Name == name);

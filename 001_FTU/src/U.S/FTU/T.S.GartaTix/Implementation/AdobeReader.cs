@@ -143,7 +143,7 @@ namespace GartaTix.Implementation
                 bool protectionSetting;
                 if (registry.BaseRegistry != null)
                 {
-                    if (registry.BaseRegistry.GetSubKeyNames().Any(y => y == regValue))
+                    if (registry.BaseRegistry.GetSubKeyNames().Any(y => string.Equals(y, regValue, StringComparison.OrdinalIgnoreCase)))
                     {
                         string protectionValue = registry.GetKeyValue(regValue, KEY_NAME);
                         if (protectionValue == null)
