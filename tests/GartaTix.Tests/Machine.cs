@@ -51,6 +51,10 @@ namespace GartaTix.Tests
                 Directory.CreateDirectory(CacheDir);
                 locations.SetValue("CacheDir", CacheDir);
             }
+            else
+            {
+                locations.DeleteValue("CacheDir", false);
+            }
             SetValues(Registry.CurrentUser, @"SOFTWARE\CyveLia\Setup", "MSI_PROD_CODE", "{00000000-FTU-TEST}");
             if (withSignon)
             {
