@@ -26,6 +26,7 @@ namespace GartaTix.Tests
         public const string FileLocations = @"SOFTWARE\CyveLia\File Locations";
 
         private static bool logConfigured;
+        private readonly string desktopLog;
         private readonly List<Tuple<RegistryKey, string>> createdKeys = new List<Tuple<RegistryKey, string>>();
 
         public readonly string Root = Path.Combine(Path.GetTempPath(), "ftu-" + Guid.NewGuid().ToString("N"));
@@ -54,6 +55,10 @@ namespace GartaTix.Tests
             else
             {
                 locations.DeleteValue("CacheDir", false);
+                // without a cache folder the program logs to the desktop
+                var desktop = Environment.GetFolderPath(Environment.SpecialFolder.Desktop);
+                desktopLog = Directory.Exists(desktop) ? Path.Combine(desktop, "FTU") : desktop;
+                desktopLog = Directory.Exists(desktopLog) ? null : desktopLog;
             }
             SetValues(Registry.CurrentUser, @"SOFTWARE\CyveLia\Setup", "MSI_PROD_CODE", "{00000000-FTU-TEST}");
             if (withSignon)
@@ -122,6 +127,10 @@ namespace GartaTix.Tests
                 key.Item1.DeleteSubKeyTree(key.Item2, false);
             }
             Directory.Delete(Root, true);
+            if (desktopLog != null && Directory.Exists(desktopLog))
+            {
+                Directory.Delete(desktopLog, true);
+            }
         }
 
         /// <summary>
