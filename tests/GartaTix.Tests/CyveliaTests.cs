@@ -3,8 +3,6 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using GartaTix.Application;
-using GartaTix.Application.Configuration.Loaders;
 using FTUTools.Windows;
 using GartaTix.FTU.Configuration;
 using GartaTix.FTU.FunctionGroup;
@@ -187,8 +185,7 @@ namespace GartaTix.Tests
             using (var machine = new Machine(withCache: false))
             {
                 machine.SetValues(Registry.CurrentUser, Machine.FileLocations, "CacheDir", @"\\fileserver\profiles\Cache");
-                CheckExcelAddin.CheckBothWorkstationAndOfficeLiteInstalled();
-                var loader = new ConfigurationLoader(new SettingsFactory(new SettingsLoader().Loaded()));
+                var loader = new ConfigurationLoader(Machine.LoadSettings());
                 var action = loader.LoadAllActions(new AdminPermissions())["CyveLia"].Single(x => x.Name == "Set CyveLia Cache to Fixed Disk");
                 try
                 {

@@ -4,6 +4,8 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using GartaTix.Application;
+using GartaTix.Application.Configuration.Loaders;
+using GartaTix.FTU.Configuration;
 using GartaTix.FTU.FunctionGroup;
 using GartaTix.MVVM.ViewModel;
 using GartaTix.MVVM.ViewModel.Run;
@@ -146,6 +148,15 @@ namespace GartaTix.Tests
             }
             advanced.FixIssuesCommand.Execute(null);
             return WaitForFinish((RunViewModel)main.CurrentMainViewModel);
+        }
+
+        /// <summary>
+        /// Loads the settings as MainViewModel does: the installed products first, then the settings loader.
+        /// </summary>
+        public static SettingsFactory LoadSettings()
+        {
+            CheckExcelAddin.CheckBothWorkstationAndOfficeLiteInstalled();
+            return new SettingsFactory(new SettingsLoader().Loaded());
         }
 
         /// <summary>

@@ -4,10 +4,8 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using CyveliaServices;
-using GartaTix.Application.Configuration.Loaders;
 using GartaTix.FTU.Actions.Network;
 using GartaTix.FTU.Actions.NetworkDiagnosis;
-using GartaTix.FTU.Configuration;
 using GartaTix.FTU.FunctionGroup;
 using GartaTix.FTU.Implementation;
 using GartaTix.MVVM.ViewModel;
@@ -98,7 +96,7 @@ namespace GartaTix.Tests
             ac.Connectivity.routingDispatchers.Add(StandIn + "RequestRouting.aspx");
 
             var rt = (TestRTServers)actions[1];
-            var settings = new SettingsFactory(new SettingsLoader().Loaded()).CreateSettings(new[] { "Dispatcher", "General" }).AccessSettings();
+            var settings = Machine.LoadSettings().CreateSettings(new[] { "Dispatcher", "General" }).AccessSettings();
             settings["Dispatcher:INET"] = StandIn + "RT/";
             rt.CentralDispatcher = new CentralDispatcher(settings);
             rt.ClientServices.conduitServers = new List<string>() { StandIn + "conduit/" };

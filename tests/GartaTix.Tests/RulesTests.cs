@@ -59,8 +59,7 @@ namespace GartaTix.Tests
         {
             using (var machine = new Machine())
             {
-                CheckExcelAddin.CheckBothWorkstationAndOfficeLiteInstalled();
-                var factory = new SettingsFactory(new SettingsLoader().Loaded());
+                var factory = Machine.LoadSettings();
 
                 var general = factory.CreateSettings(new[] { "General" }).AccessSettings();
                 Assert.Equal(new[] { "Serial", "Username", "CyveliaNetID", "UploadServer", "UploadVersion" }, general.Keys);
@@ -87,8 +86,7 @@ namespace GartaTix.Tests
         {
             using (var machine = new Machine())
             {
-                CheckExcelAddin.CheckBothWorkstationAndOfficeLiteInstalled();
-                var loader = new ConfigurationLoader(new SettingsFactory(new SettingsLoader().Loaded()));
+                var loader = new ConfigurationLoader(Machine.LoadSettings());
 
                 var nonAdmin = loader.LoadAllActions(new Permissions(admin: false, elevated: false)).Values.SelectMany(x => x).ToList();
                 Assert.Equal(new[] { "Register FDSW32.EXE", "Install Required Certificates", "Increase GDI Limit", "Increase WinXP 32-bit Heap" },

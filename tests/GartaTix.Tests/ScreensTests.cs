@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using CyveliaServices;
 using FTUTools.Windows;
-using GartaTix.Application.Configuration.Loaders;
 using GartaTix.FTU.Configuration;
 using GartaTix.FTU.FunctionGroup;
 using GartaTix.MVVM.ViewModel;
@@ -215,7 +214,7 @@ namespace GartaTix.Tests
         private static FinishedViewModel finishRun(string uploadServer, out ActionDisplay action)
         {
             new MainViewModel();
-            var factory = new SettingsFactory(new SettingsLoader().Loaded());
+            var factory = Machine.LoadSettings();
             var settings = factory.CreateAllSettings().AccessSettings();
             settings["UploadServer"] = uploadServer;
             action = new ConfigurationLoader(factory).LoadAllActions(new AdminPermissions())["CyveLia"].Single(x => x.Name == "End CyveLia Processes");
