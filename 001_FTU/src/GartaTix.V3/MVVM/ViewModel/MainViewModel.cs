@@ -238,6 +238,7 @@ namespace GartaTix.MVVM.ViewModel {
                     }
                 }
             }
+            advancedVM.ContinueRun = actions.Count > 0;
         }
     }
 }
