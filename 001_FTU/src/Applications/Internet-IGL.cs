@@ -22,8 +22,7 @@ namespace GartaTix.Actions
 
         public ActionResult Run()
         {
-            fixGDIRegistry();
-            return ActionResult.Success;
+            return fixGDIRegistry() ? ActionResult.Success : ActionResult.Fail;
         }
 
         private bool fixGDIRegistry()
