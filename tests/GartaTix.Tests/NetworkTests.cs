@@ -40,6 +40,20 @@ namespace GartaTix.Tests
                     Assert.Contains("Tested RT Server: RT1 with endpoint 127.0.0.1:16672 resulted in Success", finished.DisplayMessages);
                     Assert.Contains("conduit-emea/ resulted in OK", finished.DisplayMessages);
                     Assert.Contains("Tested MDS Connectivity: with endpoint 127.0.0.1:1433 resulted in Success", finished.DisplayMessages);
+
+                    // an endpoint that answers Not Found fails the HTTPS test
+                    var notFound = new HttpListener();
+                    notFound.Prefixes.Add("http://127.0.0.1:18766/");
+                    notFound.Start();
+                    notFound.BeginGetContext(x => { var context = notFound.EndGetContext(x); context.Response.StatusCode = 404; context.Response.Close(); }, null);
+                    var main = new MainViewModel();
+                    var advanced = (AdvancedViewModel)main.CurrentMainViewModel;
+                    var https = Machine.Action(advanced, "Test HTTPS Connectivity");
+                    ((TestRTServers)Machine.Action(advanced, Tests[1])).ClientServices.httpServices = new List<string>() { StandIn + "web/", "http://127.0.0.1:18766/" };
+                    finished = Machine.Run(main, https.Name);
+                    notFound.Close();
+                    Assert.Equal(ActionResult.Fail, https.Result);
+                    Assert.Contains("Tested HTTPS endpoint: http://127.0.0.1:18766/ resulted in NotFound", finished.DisplayMessages);
                 }
                 finally
                 {

@@ -24,10 +24,10 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
         /// This function is used to test HTTP communications by connecting to CyveLia Web and Office API endpoints
         /// over HTTPS.
         /// </summary>
-        /// <returns>success if status code is OK (200); fail is status code is bad request (400) or internal server error (500);</returns>
+        /// <returns>success if every status code is OK (200); fail if any is bad request (400), internal server error (500) or another status;</returns>
         public ActionResult Run()
         {
-            var testResult = ActionResult.Success;
+            var testResult = ActionResult.Fail;
 
             var httpStatusCodes = clientServices.RunHTTPServicesTests();
 
