@@ -240,6 +240,13 @@ namespace GartaTix.Tests
                 Assert.Equal(ActionResult.Fail, action.Result);
                 Assert.Contains("Unable to locate Logs folder.", finished.DisplayMessages);
             }
+            using (var machine = new Machine(withCache: false))
+            {
+                machine.WriteFile(@"Program/ALVATECDiagnostics.exe");
+                var finished = Machine.RunAction("Create Workstation Log", out var action);
+                Assert.Equal(ActionResult.Fail, action.Result);
+                Assert.Contains("Unable to locate Logs folder.", finished.DisplayMessages);
+            }
         }
 
         [Fact]

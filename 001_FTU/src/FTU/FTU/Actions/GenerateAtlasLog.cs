@@ -41,7 +41,7 @@ namespace GartaTix.FTU.Actions.Computer
         public ActionResult Run()
         {
 
-            string cacheDirLogsFolder = Path.Combine(settings[KEY_CACHE_DIR], "Logs"), // C:\Users\USERNAME\AppData\Local\CyveLia\Marquee\Cache\Logs
+            string cacheDirLogsFolder = settings.ContainsKey(KEY_CACHE_DIR) ? Path.Combine(settings[KEY_CACHE_DIR], "Logs") : null, // C:\Users\USERNAME\AppData\Local\CyveLia\Marquee\Cache\Logs
                 alvatecDirLogFolder = Path.Combine(settings[KEY_ALVATEC_DIR], @"Cache\Logs"), // C:\Program Files (x86)\FactSet\Cache\Logs
                 programDirALVATECDiagnosticsPath;
 
