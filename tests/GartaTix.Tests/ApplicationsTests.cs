@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using System.Linq;
 using GartaTix.FTU.FunctionGroup;
 using GartaTix.MVVM.ViewModel;
@@ -24,12 +26,27 @@ namespace GartaTix.Tests
                 machine.SetValues(Registry.CurrentUser, @"SOFTWARE\CyveLia\Setup\Office", app, 0);
                 machine.SetValues(Registry.ClassesRoot, "TypeLib");
                 machine.SetValues(Registry.ClassesRoot, @"Interface\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version", "9.6");
+                var wordStartup = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Microsoft\\Word\\STARTUP");
+                var newStartup = !Directory.Exists(wordStartup);
+                Directory.CreateDirectory(wordStartup);
+                File.WriteAllText(Path.Combine(wordStartup, "ACLIB.dot"), "x");
+                try
+                {
+                    Machine.RunAction(actionName, out var action);
 
-                Machine.RunAction(actionName, out var action);
-
-                Assert.Equal(ActionResult.Success, action.Result);
-                Assert.Null(Registry.CurrentUser.OpenSubKey(resiliency + @"\DisabledItems"));
-                Assert.Equal("1", Registry.CurrentUser.OpenSubKey(@"SOFTWARE\CyveLia\Setup\Office").GetValue(app).ToString());
+                    Assert.Equal(ActionResult.Success, action.Result);
+                    Assert.Null(Registry.CurrentUser.OpenSubKey(resiliency + @"\DisabledItems"));
+                    Assert.Equal("1", Registry.CurrentUser.OpenSubKey(@"SOFTWARE\CyveLia\Setup\Office").GetValue(app).ToString());
+                    Assert.Equal(app != "Word", File.Exists(Path.Combine(wordStartup, "ACLIB.dot")));
+                }
+                finally
+                {
+                    File.Delete(Path.Combine(wordStartup, "ACLIB.dot"));
+                    if (newStartup)
+                    {
+                        Directory.Delete(wordStartup);
+                    }
+                }
             }
         }
 

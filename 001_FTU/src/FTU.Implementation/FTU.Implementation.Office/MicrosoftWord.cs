@@ -17,7 +17,7 @@ namespace GartaTix.FTU.Implementation.Office
             //The directory to check for template files
             string microsoftSpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             //The directory to check for template files
-            string templateDir = Path.Combine(microsoftSpecialFolder, "Microsoft\\Word\\XLSTART");
+            string templateDir = Path.Combine(microsoftSpecialFolder, "Microsoft\\Word\\STARTUP");
 
             //The file(s) we want to delete.
             string dotFilePath = Path.Combine(templateDir,"ACLIB.dot");
