@@ -17,7 +17,8 @@ namespace GartaTix.Tests
         [InlineData("Fix PowerPoint Add-Ins", "PowerPoint")]
         [InlineData("Fix Outlook Add-Ins", "Outlook")]
         [InlineData("Fix OneNote Add-Ins", "OneNote")]
-        public void FixAddInsEnablesDisabledItemsAndIntegration(string actionName, string app)
+        [InlineData("Fix Outlook Add-Ins", "Outlook", @"Wow6432Node\Interface")]
+        public void FixAddInsEnablesDisabledItemsAndIntegration(string actionName, string app, string typeLibInterface = "Interface")
         {
             using (var machine = new Machine())
             {
@@ -25,7 +26,7 @@ namespace GartaTix.Tests
                 machine.SetValues(Registry.CurrentUser, resiliency + @"\DisabledItems", "1", new byte[] { 1 });
                 machine.SetValues(Registry.CurrentUser, @"SOFTWARE\CyveLia\Setup\Office", app, 0);
                 machine.SetValues(Registry.ClassesRoot, "TypeLib");
-                machine.SetValues(Registry.ClassesRoot, @"Interface\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version", "9.6");
+                machine.SetValues(Registry.ClassesRoot, typeLibInterface + @"\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version", "9.6");
                 var wordStartup = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Microsoft\\Word\\STARTUP");
                 var newStartup = !Directory.Exists(wordStartup);
                 Directory.CreateDirectory(wordStartup);

@@ -156,7 +156,7 @@ namespace GartaTix.FTU.Implementation.Office
             string typelibVersion64;
             //retrieve the typelib version from registry
             typelibVersion = crAccess.GetKeyValue(@"Interface\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version");
-            typelibVersion64 = crAccess.GetKeyValue(@"Interface\Wow6432Node\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version");
+            typelibVersion64 = crAccess.GetKeyValue(@"Wow6432Node\Interface\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version");
           
             //typelib version can be stored in either place, so keep it if only one typelitVersion is not null
             if (typelibVersion != null && typelibVersion64 == null)
