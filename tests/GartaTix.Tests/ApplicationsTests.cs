@@ -52,6 +52,29 @@ namespace GartaTix.Tests
         }
 
         [Fact]
+        public void FixExcelAddInsWritesTypeLibVersionAndInterfaceDefaultsAsText()
+        {
+            using (var machine = new Machine())
+            {
+                var excel = machine.WriteFile("EXCEL.EXE");
+                machine.SetValues(Registry.LocalMachine, @"SOFTWARE\Microsoft\Office\16.0\Excel\InstallRoot", "Path", machine.Root + Path.DirectorySeparatorChar);
+                machine.SetValues(Registry.LocalMachine, @"SOFTWARE\Microsoft\Windows\CurrentVersion\App Paths\excel.exe", "", excel);
+                machine.SetValues(Registry.ClassesRoot, "TypeLib");
+                const string excelInterface = @"Wow6432Node\Interface\{000C0353-0000-0000-C000-000000000046}";
+                machine.Track(Registry.ClassesRoot, excelInterface);
+
+                Machine.RunAction("Fix Excel Add-Ins", out var action);
+
+                Assert.Equal(ActionResult.Success, action.Result);
+                var typeLib = Registry.ClassesRoot.OpenSubKey(excelInterface + @"\TypeLib");
+                Assert.Equal(RegistryValueKind.String, typeLib.GetValueKind("Version"));
+                Assert.Equal("2.8", typeLib.GetValue("Version"));
+                Assert.Equal("{2DF8D04C-5BFA-101B-BDE5-00AA0044DE52}", typeLib.GetValue(""));
+                Assert.Equal(RegistryValueKind.String, Registry.ClassesRoot.OpenSubKey(excelInterface).GetValueKind(""));
+            }
+        }
+
+        [Fact]
         public void EnableExcelAutoHotfixFromHighRiskSetsAutomationOption()
         {
             using (var machine = new Machine())

@@ -222,7 +222,7 @@ namespace GartaTix.FTU.Implementation.Office
                 {
                     // we need to create this default value entry now
                     registryAccess.CreateSubKey(key);
-                    registryAccess.SetKeyValue(key, "", defaultValues[key], Microsoft.Win32.RegistryValueKind.DWord);
+                    registryAccess.SetKeyValue(key, "", defaultValues[key], Microsoft.Win32.RegistryValueKind.String);
                 }
             }
         }
