@@ -135,7 +135,7 @@ namespace GartaTix.FTU.Implementation.Office
                 if (!versionNumber.Equals(existingVersion))
                 {
                     registryAccess.CreateSubKey(@"\Interface\{000C0353-0000-0000-C000-000000000046}\TypeLib");
-                    registryAccess.SetKeyValue(@"\Interface\{000C0353-0000-0000-C000-000000000046}\TypeLib", "Version", versionNumber, Microsoft.Win32.RegistryValueKind.DWord);
+                    registryAccess.SetKeyValue(@"\Interface\{000C0353-0000-0000-C000-000000000046}\TypeLib", "Version", versionNumber, Microsoft.Win32.RegistryValueKind.String);
                 }
 
                 isExcelInstalled = true;
