@@ -48,7 +48,7 @@ namespace GartaTix.FTU.Implementation
             request.KeepAlive = false;
             request.ProtocolVersion = HttpVersion.Version10;
             request.Method = "GET";
-            request.Timeout = 100;
+            request.Timeout = 5000;
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();
         }
 
