@@ -28,7 +28,7 @@ namespace GartaTix.FTU.Implementation
 
         public void ResetCacheOnlineWorkspaceIni()
         {
-            if (this.settings.ContainsKey(KEY_ALVATEC_DIR))
+            if (this.settings.ContainsKey("CacheDirectory"))
             {
                 this.resetSettings(Path.Combine(this.settings["CacheDirectory"], @"OnlineWorkspace", MARQUEE_FILE_NAME));
             }
