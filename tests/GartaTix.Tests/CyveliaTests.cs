@@ -263,6 +263,16 @@ namespace GartaTix.Tests
                 Assert.False(Directory.Exists(Path.GetDirectoryName(components)));
                 Assert.False(Directory.Exists(Path.GetDirectoryName(cached)));
             }
+            using (var machine = new Machine(withCache: false))
+            {
+                var components = machine.WriteFile(@"CyveLia/OnlineComponents/module.dll");
+                machine.SetValues(Registry.CurrentUser, Machine.FileLocations, "OCDir", Directory.CreateDirectory(Path.Combine(machine.Root, "OC")).FullName);
+
+                Machine.RunAction("General Fix", out var action);
+
+                Assert.Equal(ActionResult.Success, action.Result);
+                Assert.False(Directory.Exists(Path.GetDirectoryName(components)));
+            }
         }
 
         /// <summary>

@@ -43,7 +43,7 @@ namespace GartaTix.FTU.Implementation
                 }
             }
 
-            if ((success && this.settings.ContainsKey("CacheDirectory")) || this.settings.ContainsKey("OCDirectory"))
+            if ((success || this.settings.ContainsKey("OCDirectory")) && this.settings.ContainsKey("CacheDirectory"))
             {
                 fileDirAccess.DeleteDirectory(Path.Combine(this.settings["CacheDirectory"], "OnlineComponents"));
             }
