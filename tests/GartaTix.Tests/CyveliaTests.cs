@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -6,6 +7,7 @@ using System.Threading;
 using FTUTools.Windows;
 using GartaTix.FTU.Configuration;
 using GartaTix.FTU.FunctionGroup;
+using GartaTix.FTU.Implementation;
 using Microsoft.Win32;
 using Xunit;
 
@@ -272,6 +274,8 @@ namespace GartaTix.Tests
 
                 Assert.Equal(ActionResult.Success, action.Result);
                 Assert.False(Directory.Exists(Path.GetDirectoryName(components)));
+                // settings with the cache folder but no CyveLia folder run through
+                new OnlineComponents(new Dictionary<string, string>() { { "CacheDirectory", machine.Root } }).DeleteOnlineComponents();
             }
         }
 

@@ -47,7 +47,7 @@ namespace GartaTix.FTU.Implementation
             {
                 fileDirAccess.DeleteDirectory(Path.Combine(this.settings["CacheDirectory"], "OnlineComponents"));
             }
-            if ((success && this.settings.ContainsKey("CyveliaDirectory")) || this.settings.ContainsKey("OCDirectory") || this.settings.ContainsKey("CacheDirectory"))
+            if ((success || this.settings.ContainsKey("OCDirectory") || this.settings.ContainsKey("CacheDirectory")) && this.settings.ContainsKey("CyveliaDirectory"))
             {
                 fileDirAccess.DeleteDirectory(Path.Combine(this.settings["CyveliaDirectory"], "Cache", "OnlineComponents"));
             }
