@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using GartaTix.FTU.FunctionGroup;
+using GartaTix.Implementation;
 using GartaTix.MVVM.ViewModel;
 using GartaTix.MVVM.ViewModel.Run;
 using Microsoft.Win32;
@@ -150,6 +151,12 @@ namespace GartaTix.Tests
                 Machine.RunAction("Disable Adobe Protected Mode", out var action);
                 Assert.Equal(ActionResult.Success, action.Result);
                 Assert.Equal("0", Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Adobe\Acrobat Reader\DC\Privileged").GetValue("bProtectedMode").ToString());
+
+                // disabling answers the protected mode it leaves, not the one read before
+                machine.SetValues(Registry.CurrentUser, @"SOFTWARE\Adobe\Acrobat Reader\DC\Privileged", "bProtectedMode", 1);
+                var reader = new AdobeReader();
+                Assert.True(reader.ProtectedMode);
+                Assert.False(reader.DisableProtectedMode());
 
                 machine.SetValues(Registry.LocalMachine, @"SOFTWARE\Wow6432Node\Policies\Adobe\Acrobat Reader\DC\FeatureLockDown", "bProtectedMode", 1);
                 var finished = Machine.RunAction("Disable Adobe Protected Mode", out action);

@@ -121,7 +121,7 @@ namespace GartaTix.Implementation
                 }
             }
 
-            return this.protectedMode;
+            return this.ProtectedMode;
         }
 
         /// <summary>
