@@ -7,6 +7,7 @@ using GartaTix.FTU.Configuration;
 using GartaTix.FTU.Configuration.Data;
 using GartaTix.FTU.FunctionGroup;
 using GartaTix.FTU.Implementation;
+using GartaTix.FTU.Implementation.Network;
 using Microsoft.Win32;
 using Xunit;
 
@@ -104,6 +105,17 @@ namespace GartaTix.Tests
             Assert.Equal(CacheStatus.PREVIOUS_CONFIG, new CacheFolder(new Dictionary<string, string>()).CacheFolderStatus());
             Assert.Equal(CacheStatus.NOT_LOCAL, new CacheFolder(new Dictionary<string, string>() { { "CacheDirectory", @"\\fileserver\profiles\Cache" } }).CacheFolderStatus());
             Assert.Equal(CacheStatus.ALREADY_LOCAL, new CacheFolder(new Dictionary<string, string>() { { "CacheDirectory", System.IO.Path.GetTempPath() } }).CacheFolderStatus());
+        }
+
+        [Fact]
+        public void DispatcherModulesAreEqualOnlyWithTheSameDnsServers()
+        {
+            var comparer = new DispatcherModuleEqualityComparer();
+            var one = new DispatcherModule("RT1", "local", "rt.example", 16672, new List<string>() { "dns1.example" });
+            var two = new DispatcherModule("RT1", "local", "rt.example", 16672, new List<string>() { "dns1.example", "dns2.example" });
+            Assert.False(comparer.Equals(one, two));
+            Assert.False(comparer.Equals(two, one));
+            Assert.True(comparer.Equals(two, new DispatcherModule("RT1", "local", "rt.example", 16672, new List<string>() { "dns2.example", "dns1.example" })));
         }
 
         /// <summary>

@@ -15,7 +15,7 @@ namespace GartaTix.FTU.Implementation.Network
         {
             bool returnValue = true;
 
-            var dns = x.DnsServers.Except(y.DnsServers);
+            var dns = x.DnsServers.Except(y.DnsServers).Concat(y.DnsServers.Except(x.DnsServers));
 
             if ((returnValue == true) &&
                 (x.Name == y.Name) &&
