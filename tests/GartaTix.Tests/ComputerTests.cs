@@ -57,6 +57,7 @@ namespace GartaTix.Tests
                 var windows = Registry.LocalMachine.OpenSubKey(windowsKey);
                 Assert.Equal("16384", windows.GetValue("GDIProcessHandleQuota").ToString());
                 Assert.Equal("18000", windows.GetValue("USERProcessHandleQuota").ToString());
+                Assert.Equal(RegistryValueKind.DWord, windows.GetValueKind("GDIProcessHandleQuota"));
             }
         }
 

@@ -95,7 +95,7 @@ namespace FTUTools.WindowsRegistry
                     try
                     {
                         logger.InfoFormat("Previous Key:{0} Target Location:{1} KeyName:{2} Old Value:{3} ", targetKey.Name, keyLocation, keyName, GetKeyValue(keyLocation, keyName));
-                        targetKey.SetValue(keyName, value);
+                        targetKey.SetValue(keyName, value, valueType);
                         logger.InfoFormat("Setting Key:{0} Target Location:{1} KeyName:{2} Value:{3}", targetKey.Name, keyLocation, keyName, value);
                     }
                     catch (System.Security.SecurityException e)
