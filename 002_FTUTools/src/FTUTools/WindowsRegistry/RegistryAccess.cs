@@ -370,7 +370,7 @@ namespace FTUTools.WindowsRegistry
         /// <returns></returns>
         private RegistryKey getKeyHandle(string keyLocation, bool writable = false)
         {
-            var targetKey = baseRegistry;
+            RegistryKey targetKey = null;
             try
             {
                 keyLocation = manageWow64NodeKeys(keyLocation);
