@@ -230,7 +230,7 @@ namespace FTUTools.WindowsRegistry
             try
             {
                 logger.InfoFormat("Checking if Subkey exists from {0} and SubKey:{1}", baseRegistry.Name, checkKey);
-                if (baseRegistry.OpenSubKey(checkKey) == null)
+                if (baseRegistry.OpenSubKey(manageWow64NodeKeys(checkKey)) == null)
                 {
                     returnValue = false;
                 }
