@@ -40,7 +40,7 @@ namespace FTUTools.Cyvelia
             newProcess.Arguments = "-senddiagnostic";
             if (uacElevated)
             {
-                newProcess.Verb = "runasuser";
+                newProcess.Verb = "runas";
                 newProcess.WindowStyle = ProcessWindowStyle.Minimized;
             }
             else
