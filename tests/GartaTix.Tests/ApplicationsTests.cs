@@ -117,10 +117,12 @@ namespace GartaTix.Tests
             {
                 machine.SetValues(Registry.CurrentUser, @"SOFTWARE\Microsoft\Office\Outlook", "DisablePST", 1);
                 machine.SetValues(Registry.LocalMachine, @"SOFTWARE\Wow6432Node\Microsoft\Office\Outlook", "DisablePST", 1);
+                machine.SetValues(Registry.LocalMachine, @"SOFTWARE\Microsoft\Office\Outlook", "DisablePST", 1);
                 Machine.RunAction("Enable PST in Outlook", out var action);
                 Assert.Equal(ActionResult.Success, action.Result);
                 Assert.Equal("2", Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Office\Outlook").GetValue("DisablePST").ToString());
                 Assert.Equal("2", Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Wow6432Node\Microsoft\Office\Outlook").GetValue("DisablePST").ToString());
+                Assert.Equal("2", Registry.LocalMachine.OpenSubKey(@"SOFTWARE\Microsoft\Office\Outlook").GetValue("DisablePST").ToString());
 
                 machine.SetValues(Registry.CurrentUser, @"SOFTWARE\Policies\Microsoft\Office\Outlook", "DisablePST", 1);
                 var finished = Machine.RunAction("Enable PST in Outlook", out action);

@@ -377,7 +377,7 @@ namespace GartaTix.FTU.Implementation.Office
         public ActionResult EnablePSTOutlook()
         {
             RegistryAccess cuAccess = new RegistryAccess(Registry.CurrentUser);
-            RegistryAccess lmAccess = new RegistryAccess(Registry.LocalMachine);
+            RegistryAccess lmAccess = new RegistryAccess(Registry.LocalMachine, false);
 
             //Updating disablepst policy registry key values for Microsoft group policy outlook admin
             //that in turn has effect on the ALVATEC COm addin over legacy Excel add-in as ALVATEC Will not be able to connect CyveLia Internet Calendars
