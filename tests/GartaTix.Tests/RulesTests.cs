@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using FTUTools.Windows;
+using FTUTools.WindowsRegistry;
 using GartaTix.Application;
 using GartaTix.Application.Configuration.Loaders;
 using GartaTix.FTU.Configuration;
@@ -105,6 +106,20 @@ namespace GartaTix.Tests
             Assert.Equal(CacheStatus.PREVIOUS_CONFIG, new CacheFolder(new Dictionary<string, string>()).CacheFolderStatus());
             Assert.Equal(CacheStatus.NOT_LOCAL, new CacheFolder(new Dictionary<string, string>() { { "CacheDirectory", @"\\fileserver\profiles\Cache" } }).CacheFolderStatus());
             Assert.Equal(CacheStatus.ALREADY_LOCAL, new CacheFolder(new Dictionary<string, string>() { { "CacheDirectory", System.IO.Path.GetTempPath() } }).CacheFolderStatus());
+        }
+
+        [Fact]
+        public void RegistryAccessFindsTheMachineKeyItCreatedInTheSameView()
+        {
+            using (var machine = new Machine())
+            {
+                const string key = @"SOFTWARE\CyveLia\FTU Test";
+                machine.Track(Registry.LocalMachine, @"SOFTWARE\Wow6432Node\CyveLia\FTU Test");
+                var access = new RegistryAccess(Registry.LocalMachine);
+                Assert.False(access.ExistsSubKey(key));
+                access.CreateSubKey(key);
+                Assert.True(access.ExistsSubKey(key));
+            }
         }
 
         [Fact]
