@@ -403,7 +403,7 @@ namespace FTUTools.WindowsRegistry
                         || baseRegistry.Name.Contains("HKLM"))
                      && win32accessonly)
             {
-                keyLocation = Regex.Replace(keyLocation, "software", "SOFTWARE" + @"\Wow6432Node", RegexOptions.IgnoreCase);
+                keyLocation = Regex.Replace(keyLocation, "software", @"SOFTWARE\Wow6432Node", RegexOptions.IgnoreCase);
 
             }
             else if (baseRegistry == Registry.ClassesRoot && win32accessonly)
@@ -424,8 +424,7 @@ namespace FTUTools.WindowsRegistry
             string returnString = null;
             if (kind == RegistryValueKind.Binary)
             {
-                var registryValue = new List<byte>((byte[])value);
-                returnString = (Encoding.Unicode.GetString(registryValue.ToArray()).Split(new char[] { '\0' }).FirstOrDefault(x => x.Contains(":\\")));
+                returnString = Encoding.Unicode.GetString((byte[])value).Split(new char[] { '\0' }).FirstOrDefault(x => x.Contains(":\\"));
                 returnString = " " + returnString + " ";
             }
             else
