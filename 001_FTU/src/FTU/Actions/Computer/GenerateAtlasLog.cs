@@ -98,7 +98,7 @@ namespace GartaTix.FTU.Actions.Computer
 
         private static string GetCommandToRun(string programDirALVATECDiagnosticsPath)
         {
-            return "\"" + programDirALVATECDiagnosticsPath + "\"" + " -shimmode updateatlaslog" + " Atlaslog.1.log" + " -r 5 ";
+            return "\"" + programDirALVATECDiagnosticsPath + "\" -shimmode updateatlaslog Atlaslog.1.log -r 5 ";
         }
 
         private void Execute(string command)

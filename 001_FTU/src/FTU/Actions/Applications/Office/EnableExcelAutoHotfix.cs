@@ -11,7 +11,7 @@ namespace GartaTix.FTU.Actions.Applications.Office
         {
             excel = excelFunctions;
             name = "Enable Excel Automation Hotfix";
-            description = "Warning: The " + "Excel Automation Hotfix (KB320058)" + " is not compatible with CyveLia Partners. If you use CyveLia Partners please do not use this CyveLia Troubleshooting option. For more information contact partnerssupport@vendor.example.";
+            description = "Warning: The Excel Automation Hotfix (KB320058) is not compatible with CyveLia Partners. If you use CyveLia Partners please do not use this CyveLia Troubleshooting option. For more information contact partnerssupport@vendor.example.";
             closeProcess.Add("excel");
         }
 
