@@ -91,8 +91,7 @@ namespace GartaTix.FTU.Actions.Computer
         // Kill CyveLia Diagnostics after a certain timeout
         private void KillAfterTimeout()
         {
-            int seconds15Mins = 15 * 60;
-            string command = string.Format("TIMEOUT /T {0} & taskkill /im {1} /t /f", seconds15Mins, alvatecDiagnosticCurrentlyRunning);
+            string command = string.Format("TIMEOUT /T {0} & taskkill /im {1} /t /f", Timeout * 60, alvatecDiagnosticCurrentlyRunning);
             Execute(command);
         }
 

@@ -67,7 +67,7 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
         public TestMDSConnectivity()
         {
             this.name = "Test MDS Connectivity";
-            this.description = string.Format("Tests Managed Database Service connectivity via 203.0.113.12 and 203.0.113.30 on TCP port {0}.", PORT);
+            this.description = string.Format("Tests Managed Database Service connectivity via {0} and {1} on TCP port {2}.", ADDRESS1, ADDRESS2, PORT);
         }
 
         public ActionResult Run()
@@ -170,7 +170,7 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
         public TestOfficeLiteAddinConnectivity()
         {
             this.name = "Test Office Lite Add-in Real-Time Connectivity";
-            this.description = string.Format("Tests Real-Time Exchange DataFeed connectivity via api.df.example on TCP port {0}.", PORT);
+            this.description = string.Format("Tests Real-Time Exchange DataFeed connectivity via {0} on TCP port {1}.", PATH, PORT);
         }
 
         public ActionResult Run()
