@@ -2,7 +2,6 @@ using System;
 
 namespace GartaTix.Actions.Computer
 {
-    using System;
     using FTU.FunctionGroup;
     using GartaTix.Implementation;
 

@@ -305,7 +305,7 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
                 testsPassed_RT = true;
             }
 
-            foreach (GartaTix.FTU.Implementation.MarqueeServer mr in list)
+            foreach (MarqueeServer mr in list)
             {
                 bool isConnected = false;
                 if (mr.TestConnection())
