@@ -15,7 +15,6 @@ namespace GartaTix.Actions
             gdi = gdiObjects;
             name = "Increase GDI Limit";
             description = "Increases the GDI object limit for each running Windows process.";
-            adminNeeded = false;
             compassGuid = new System.Guid("274a07a1-a2af-4840-b211-5ebc58bd728e");
             adminNeeded = true;
         }

@@ -42,7 +42,7 @@ namespace GartaTix.Application
 
         private List<ActionDisplay> mapCompassToActions(List<Guid> actionIds)
         {
-            return store.SelectMany(x => x.Value).ToList().Cast<ActionDisplay>().Where(x => actionIds.Contains(x.CompassGuid)).ToList();
+            return store.SelectMany(x => x.Value).Where(x => actionIds.Contains(x.CompassGuid)).ToList();
         }
     }
 }

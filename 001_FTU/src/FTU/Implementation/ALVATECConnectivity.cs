@@ -48,7 +48,7 @@ namespace GartaTix.FTU.Implementation
 
         public HttpWebResponse TestACDispatcher(string uri)
         {
-            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(new StringBuilder(uri).ToString());
+            HttpWebRequest req = (HttpWebRequest)WebRequest.Create(uri);
             req.Timeout = 5000; // 5 sec.
             HttpWebResponse httpWebResponse = null;
             try
@@ -69,16 +69,16 @@ namespace GartaTix.FTU.Implementation
             return httpWebResponse;
         }
             
-        public List<GartaTix.FTU.Implementation.Network.DispatcherModule> GetACServers()
+        public List<DispatcherModule> GetACServers()
         {
-            List<GartaTix.FTU.Implementation.Network.DispatcherModule> moduleFlagCombined = new List<GartaTix.FTU.Implementation.Network.DispatcherModule>();
+            List<DispatcherModule> modules = new List<DispatcherModule>();
             
             foreach (string routingDispatcher in routingDispatchers)
             {
                 RoutingModuleDispatcher rmd = new RoutingModuleDispatcher(routingDispatcher);
-                moduleFlagCombined.AddRange(rmd.GetModules(this.settings["Username"], this.settings["Serial"]));
+                modules.AddRange(rmd.GetModules(this.settings["Username"], this.settings["Serial"]));
             }
-            return moduleFlagCombined.ToList();
+            return modules;
         }
 
         #endregion Public Interface Members

@@ -33,7 +33,6 @@ namespace GartaTix.MVVM.ViewModel {
         /// <param name="shouldElevate">Are we currently elevated</param>
         public AdvancedViewModel(Dictionary<string, List<ActionDisplay>> actions, bool shouldElevate) {
             this.shouldElevate = shouldElevate;
-            this.actionNodes = new ObservableCollection<ActionNode>();
             var mapper = new ActionsMapper();
             this.actionNodes = mapper.MapToActionNodes(actions);
             continueRun = false;

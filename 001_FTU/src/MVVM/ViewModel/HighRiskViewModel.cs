@@ -22,7 +22,6 @@ namespace GartaTix.MVVM.ViewModel
 
         public HighRiskViewModel(Dictionary<string, List<ActionDisplay>> actions)
         {
-            highRiskNodes = new ObservableCollection<ActionNode>();
             var mapper = new ActionsMapper();
             highRiskNodes = mapper.MapToActionNodes(actions);
             actionDisplays = new ObservableCollection<ActionDisplay>(highRiskNodes.SelectMany(x => x.Actions));

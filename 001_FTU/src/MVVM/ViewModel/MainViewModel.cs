@@ -106,10 +106,8 @@ namespace GartaTix.MVVM.ViewModel {
         /// </summary>
         /// <param name="factory">configuration file to use</param>
         private void setupLogger(SettingsFactory factory) {
-            var filelogger = new FileAppender();
-
             try {
-                filelogger = (FileAppender)LogManager.GetRepository().GetAppenders().First((x) => x.Name == "RollingFileAppender");
+                var filelogger = (FileAppender)LogManager.GetRepository().GetAppenders().First((x) => x.Name == "RollingFileAppender");
 
                 var settings = factory.CreateSettings(new string[] { "Directory" }).AccessSettings();
 

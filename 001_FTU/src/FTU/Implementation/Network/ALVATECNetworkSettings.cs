@@ -19,7 +19,6 @@ namespace GartaTix.FTU.Implementation.Network
 
         public ALVATECNetworkSettings()
         {
-            return;
         }
 
         /// <summary>

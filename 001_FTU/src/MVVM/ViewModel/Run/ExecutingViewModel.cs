@@ -95,7 +95,7 @@ namespace GartaTix.MVVM.ViewModel.Run {
                     logger.InfoFormat("Running action:{0}", this.CurrentAction);
                     actionDisplay.Result = actionRun.Run();
                 } catch (System.Exception ex) {
-                    logger.Info(string.Format("Unhandled Exception"), ex);
+                    logger.Info("Unhandled Exception", ex);
                     actionDisplay.Result = ActionResult.Fail; 
                 }
                 actionDisplay.logStatus(actionDisplay.Result);

@@ -78,7 +78,7 @@ namespace GartaTix.MVVM.ViewModel.Run
         public bool ContinueRun
         {
             get { return continueRun; }
-            set { continueRun = value; ; OnPropertyChanged("ContinueRun"); }
+            set { continueRun = value; OnPropertyChanged("ContinueRun"); }
         }
 
         public ICommand RunCommand { get; set; }

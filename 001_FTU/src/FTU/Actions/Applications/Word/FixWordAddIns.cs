@@ -23,7 +23,7 @@ namespace GartaTix.FTU.Actions.Applications.Word
             office.EnableDisabledApplicationItems(MicrosoftOffice.Word);
             office.CheckOfficeIntegrationSWP(MicrosoftOffice.Word);
             var templateFile = new List<string>() { "*Normal.dot*", "*Normal11.dot*", "*Normal.dotm*" };
-            office.DeleteClickToRun((MicrosoftOffice.Word));
+            office.DeleteClickToRun(MicrosoftOffice.Word);
             office.DeleteRedundantLoadBehaviorKey(MicrosoftOffice.Word);
             office.EnableCOMLoadAddins(MicrosoftOffice.Word);
             office.SetupCOMLoadAddins(MicrosoftOffice.Word);

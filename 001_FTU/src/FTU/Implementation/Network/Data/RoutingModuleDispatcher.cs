@@ -88,8 +88,7 @@ namespace GartaTix.FTU.Implementation.Network.Data
                 int port;
                 int.TryParse(parseJToken(connection["port"]), out port);
 
-                List<string> dnsServerList = new List<string>();
-                dnsServerList = parseJList(connection["dns_server_list"]);
+                List<string> dnsServerList = parseJList(connection["dns_server_list"]);
 
                 DispatcherModule module = new DispatcherModule(name, dns, host, port, dnsServerList);
                 modules.Add(module);
@@ -119,7 +118,7 @@ namespace GartaTix.FTU.Implementation.Network.Data
 
             try
             {
-                returnValue = (List<string>)token.Values<string>().ToList();
+                returnValue = token.Values<string>().ToList();
             }
             catch (NullReferenceException)
             {
