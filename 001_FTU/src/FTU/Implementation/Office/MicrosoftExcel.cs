@@ -140,7 +140,7 @@ namespace GartaTix.FTU.Implementation.Office
 
                 isExcelInstalled = true;
 
-                this.checkKHCRInterfaceDefaults();
+                this.checkHKCRInterfaceDefaults();
             }
 
             return isExcelInstalled;
@@ -182,16 +182,16 @@ namespace GartaTix.FTU.Implementation.Office
 
         private void ProcessInfo(string filename, string exeFilename)
         {
-            var ProcIfo = new ProcessStartInfo();
-            ProcIfo.FileName = filename;
-            ProcIfo.Arguments = "-norunexcel";
-            ProcIfo.UseShellExecute = false;
-            ProcIfo.WindowStyle = ProcessWindowStyle.Hidden;
-            ProcIfo.CreateNoWindow = true;
+            var startInfo = new ProcessStartInfo();
+            startInfo.FileName = filename;
+            startInfo.Arguments = "-norunexcel";
+            startInfo.UseShellExecute = false;
+            startInfo.WindowStyle = ProcessWindowStyle.Hidden;
+            startInfo.CreateNoWindow = true;
             try
             {
                 this.logger.Info("Running " + exeFilename);
-                Process.Start(ProcIfo);
+                Process.Start(startInfo);
             }
             catch (System.ComponentModel.Win32Exception e)
             {
@@ -199,7 +199,7 @@ namespace GartaTix.FTU.Implementation.Office
             }
         }
         
-        private void checkKHCRInterfaceDefaults()
+        private void checkHKCRInterfaceDefaults()
         {
             // RUS-399019-CPM-WIN10-RMS-Excel doesnt import data due to Reg: Interface\{000C0353-0000-0000-C000-000000000046}
             var defaultKey1 = @"Interface\{000C0353-0000-0000-C000-000000000046}";

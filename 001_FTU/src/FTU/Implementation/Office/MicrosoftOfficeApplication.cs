@@ -187,12 +187,12 @@ namespace GartaTix.FTU.Implementation.Office
             if (isOutlook7Installed)
             {
 
-                string isOutlook7Path = lmAccess.GetKeyValue("Software\\Microsoft\\Office\\12.0\\Outlook\\InstallRoot", 
+                string outlook7Path = lmAccess.GetKeyValue("Software\\Microsoft\\Office\\12.0\\Outlook\\InstallRoot", 
                     "Path");
-                if (!string.IsNullOrEmpty(isOutlook7Path))
+                if (!string.IsNullOrEmpty(outlook7Path))
                 {
                     //checking outlook.exe is present in the outlook version installroot
-                    if (new FileInfo(Path.Combine(isOutlook7Path, "Outlook.exe")).Exists)
+                    if (new FileInfo(Path.Combine(outlook7Path, "Outlook.exe")).Exists)
                     {
                         outlook7Installed = true;
                     }
@@ -200,12 +200,12 @@ namespace GartaTix.FTU.Implementation.Office
             }
             if (isOutlook7Install64bit)
             {
-                string isOutlook7Path = lmAccess.GetKeyValue("Software\\Wow6432Node\\Microsoft\\Office\\12.0\\Outlook\\InstallRoot",
+                string outlook7Path = lmAccess.GetKeyValue("Software\\Wow6432Node\\Microsoft\\Office\\12.0\\Outlook\\InstallRoot",
                     "Path");
-                if (!string.IsNullOrEmpty(isOutlook7Path))
+                if (!string.IsNullOrEmpty(outlook7Path))
                 {
                     //checking outlook.exe is present in the outlook version installroot
-                    if (new FileInfo(Path.Combine(isOutlook7Path, "Outlook.exe")).Exists)
+                    if (new FileInfo(Path.Combine(outlook7Path, "Outlook.exe")).Exists)
                     {
                         outlook7Installed = true;
                     }
@@ -215,12 +215,12 @@ namespace GartaTix.FTU.Implementation.Office
 
             if (isOutlook10Installed)
             {
-                string isOutlook10Path = lmAccess.GetKeyValue("Software\\Microsoft\\Office\\14.0\\Outlook\\InstallRoot",
+                string outlook10Path = lmAccess.GetKeyValue("Software\\Microsoft\\Office\\14.0\\Outlook\\InstallRoot",
                     "Path");
-                if (!string.IsNullOrEmpty(isOutlook10Path))
+                if (!string.IsNullOrEmpty(outlook10Path))
                 {
                     //checking outlook.exe is present in the outlook version installroot
-                    if (new FileInfo(Path.Combine(isOutlook10Path, "Outlook.exe")).Exists)
+                    if (new FileInfo(Path.Combine(outlook10Path, "Outlook.exe")).Exists)
                     {
                         outlook10Installed = true;
                     }
@@ -228,12 +228,12 @@ namespace GartaTix.FTU.Implementation.Office
             }
             if (isOutlook10Install64bit)
             {
-                string isOutlook10Path = lmAccess.GetKeyValue("Software\\Wow6432Node\\Microsoft\\Office\\14.0\\Outlook\\InstallRoot",
+                string outlook10Path = lmAccess.GetKeyValue("Software\\Wow6432Node\\Microsoft\\Office\\14.0\\Outlook\\InstallRoot",
                     "Path");
-                if (!string.IsNullOrEmpty(isOutlook10Path))
+                if (!string.IsNullOrEmpty(outlook10Path))
                 {
                     //checking outlook.exe is present in the outlook version installroot
-                    if (new FileInfo(Path.Combine(isOutlook10Path, "Outlook.exe")).Exists)
+                    if (new FileInfo(Path.Combine(outlook10Path, "Outlook.exe")).Exists)
                     {
                         outlook10Installed = true;
                     }
@@ -242,12 +242,12 @@ namespace GartaTix.FTU.Implementation.Office
 
             if (isOutlook13Installed)
             {
-                string isOutlook13Path = lmAccess.GetKeyValue("Software\\Microsoft\\Office\\15.0\\Outlook\\InstallRoot",
+                string outlook13Path = lmAccess.GetKeyValue("Software\\Microsoft\\Office\\15.0\\Outlook\\InstallRoot",
                     "Path");
-                if (!string.IsNullOrEmpty(isOutlook13Path))
+                if (!string.IsNullOrEmpty(outlook13Path))
                 {
                     //checking outlook.exe is present in the outlook version installroot
-                    if (new FileInfo(Path.Combine(isOutlook13Path, "Outlook.exe")).Exists)
+                    if (new FileInfo(Path.Combine(outlook13Path, "Outlook.exe")).Exists)
                     {
                         outlook13Installed = true;
                     }
@@ -255,12 +255,12 @@ namespace GartaTix.FTU.Implementation.Office
             }
             if (isOutlook13Install64bit)
             {
-                string isOutlook13Path = lmAccess.GetKeyValue("Software\\Wow6432Node\\Microsoft\\Office\\15.0\\Outlook\\InstallRoot",
+                string outlook13Path = lmAccess.GetKeyValue("Software\\Wow6432Node\\Microsoft\\Office\\15.0\\Outlook\\InstallRoot",
                     "Path");
-                if (!string.IsNullOrEmpty(isOutlook13Path))
+                if (!string.IsNullOrEmpty(outlook13Path))
                 {
                     //checking outlook.exe is present in the outlook version installroot
-                    if (new FileInfo(Path.Combine(isOutlook13Path, "Outlook.exe")).Exists)
+                    if (new FileInfo(Path.Combine(outlook13Path, "Outlook.exe")).Exists)
                     {
                         outlook13Installed = true;
                     }
@@ -270,11 +270,11 @@ namespace GartaTix.FTU.Implementation.Office
 
             if (isOutlook16Installed)
             {
-                string isOutlook16Path = lmAccess.GetKeyValue("Software\\Microsoft\\Office\\16.0\\Outlook\\InstallRoot",
+                string outlook16Path = lmAccess.GetKeyValue("Software\\Microsoft\\Office\\16.0\\Outlook\\InstallRoot",
                     "Path");
                 
                     //checking outlook.exe is present in the outlook version installroot
-                    if (!String.IsNullOrEmpty(isOutlook16Path)  && new FileInfo(Path.Combine(isOutlook16Path, "Outlook.exe")).Exists)
+                    if (!String.IsNullOrEmpty(outlook16Path)  && new FileInfo(Path.Combine(outlook16Path, "Outlook.exe")).Exists)
                     {
                         outlook16Installed = true;
                     }
@@ -282,11 +282,11 @@ namespace GartaTix.FTU.Implementation.Office
             }
             if (isOutlook16Install64bit)
             {
-                string isOutlook16Path = lmAccess.GetKeyValue("Software\\Wow6432Node\\Microsoft\\Office\\16.0\\Outlook\\InstallRoot",
+                string outlook16Path = lmAccess.GetKeyValue("Software\\Wow6432Node\\Microsoft\\Office\\16.0\\Outlook\\InstallRoot",
                     "Path");
 
                 //checking outlook.exe is present in the outlook version installroot
-                if (!String.IsNullOrEmpty(isOutlook16Path) && new FileInfo(Path.Combine(isOutlook16Path, "Outlook.exe")).Exists)
+                if (!String.IsNullOrEmpty(outlook16Path) && new FileInfo(Path.Combine(outlook16Path, "Outlook.exe")).Exists)
                 {
                     outlook16Installed = true;
                 }
@@ -317,15 +317,15 @@ namespace GartaTix.FTU.Implementation.Office
             //Form the Location of the registry Key and ValueName.
             string resiliencyKeyName = string.Format("Software\\Microsoft\\Office\\{0}\\{1}\\Resiliency\\", version, applicationName);
 
-            RegistryAccess crAccess = new RegistryAccess(Registry.CurrentUser);
+            RegistryAccess cuAccess = new RegistryAccess(Registry.CurrentUser);
 
             // Logging the Values just for debugging purposes.
-            crAccess.LogValues(resiliencyKeyName + "StartupItems");
+            cuAccess.LogValues(resiliencyKeyName + "StartupItems");
             //Log the values for Disable items as well
-            crAccess.LogValues(resiliencyKeyName + "DisabledItems");
+            cuAccess.LogValues(resiliencyKeyName + "DisabledItems");
 
-            crAccess.DeleteSubKey(resiliencyKeyName + "StartupItems");
-            crAccess.DeleteSubKey(resiliencyKeyName + "DisabledItems");
+            cuAccess.DeleteSubKey(resiliencyKeyName + "StartupItems");
+            cuAccess.DeleteSubKey(resiliencyKeyName + "DisabledItems");
 
         }
 
