@@ -31,14 +31,14 @@ namespace GartaTix.Application
 
         public List<string> FilterNonRunningProcesses(List<string> processNames)
         {
-            List<string> nonDebugProcesses = processNames.Except(autokillProcessWhiteList).ToList();
-            return nonDebugProcesses.Where(x => ProcessAccess.CheckProcessRunning(x)).ToList();
+            List<string> shownProcesses = processNames.Except(autokillProcessWhiteList).ToList();
+            return shownProcesses.Where(x => ProcessAccess.CheckProcessRunning(x)).ToList();
         }
 
         public void autoKillHiddenProcesses(List<string> processNames)
         {
-            List<string> debugProcesses = processNames.Intersect(autokillProcessWhiteList).ToList();
-            foreach (var process in debugProcesses)
+            List<string> hiddenProcesses = processNames.Intersect(autokillProcessWhiteList).ToList();
+            foreach (var process in hiddenProcesses)
             {
                 EndProcess(process);
             }

@@ -45,8 +45,8 @@ namespace GartaTix.MVVM.ViewModel
             var executingViewModel = new ExecutingViewModel(useSettings);
             var stopViewModel = new StopProcessViewModel();
             var finishedViewModel = new FinishedViewModel();
-            var proxyMethod = new ProxyCredentialsViewModel();
-            var cyveliaMethod = new CyveLiaCredentialsViewModel(useSettings);
+            var proxyCredentialsVM = new ProxyCredentialsViewModel();
+            var cyveliaCredentialsVM = new CyveLiaCredentialsViewModel(useSettings);
 
             executingViewModel.NavigateFinishedCommand = new RelayCommand(
                 x => NavigateToFinished(),
@@ -57,8 +57,8 @@ namespace GartaTix.MVVM.ViewModel
                 { RunVM.EXECUTE, executingViewModel },
                 { RunVM.STOP_PROCESS, stopViewModel },
                 { RunVM.FINISHED, finishedViewModel },
-                { RunVM.ALVATEC_CRED, cyveliaMethod },
-                { RunVM.PROXY_CRED, proxyMethod }
+                { RunVM.ALVATEC_CRED, cyveliaCredentialsVM },
+                { RunVM.PROXY_CRED, proxyCredentialsVM }
             };
 
             setupDisplayLog();
@@ -133,7 +133,6 @@ namespace GartaTix.MVVM.ViewModel
         {
             var cyveliaCredentialsVM = viewModels[RunVM.ALVATEC_CRED] as CyveLiaCredentialsViewModel;
             var stopProcessesVM = viewModels[RunVM.STOP_PROCESS] as StopProcessViewModel;
-            var proxyMethod = viewModels[RunVM.PROXY_CRED];
 
             var foundStops = actions.SelectMany(x => x.CloseProcess).Distinct().ToList();
             if (foundStops.Count > 0 && !stopProcessesVM.ContinueRun)

@@ -83,8 +83,8 @@ namespace GartaTix.Application.Configuration.Loaders
         {
             foreach (RegistryLookup rl in dataAccess.GetRegistryLookups())
             {
-                UnresolvedRegistrySymbol um = new UnresolvedRegistrySymbol(rl.Name, rl.RootKey, rl.RegistryKey, rl.KeyValue);
-                unresolvedSymbols.Enqueue(um);
+                UnresolvedRegistrySymbol symbol = new UnresolvedRegistrySymbol(rl.Name, rl.RootKey, rl.RegistryKey, rl.KeyValue);
+                unresolvedSymbols.Enqueue(symbol);
                 mapSettingsConfiguration(rl.Set, rl.Name);
             }
         }
@@ -134,13 +134,13 @@ namespace GartaTix.Application.Configuration.Loaders
             while (size > 0)
             {
                 UnresolvedKeyValue ukv = unresolvedSymbols.Dequeue();
-                bool? resolved = !ukv.Resolve(symbolTable);
-                if (!resolved.HasValue)
+                bool? unresolved = !ukv.Resolve(symbolTable);
+                if (!unresolved.HasValue)
                 {
                     unresolvedSymbols.Enqueue(ukv);
                     hasResolved = true;
                 }
-                else if (resolved.Value)
+                else if (unresolved.Value)
                 {
                     unresolvedSymbols.Enqueue(ukv);
                 }

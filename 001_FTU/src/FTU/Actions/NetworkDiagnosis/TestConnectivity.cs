@@ -278,13 +278,13 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
             bool testsPassed_conduitRT = false;
             bool testsPassed_conduitRegionalized;
 
-            var dnUris = centralDispatcher.GetRTDispatchers();
+            var dispatchers = centralDispatcher.GetRTDispatchers();
 
-            for (int i = 0; i < dnUris.Count; i++)
+            for (int i = 0; i < dispatchers.Count; i++)
             {
                 bool isConnected = false;
-                var dn = dnUris[i];
-                var response = dn.TestConnection();
+                var dispatcher = dispatchers[i];
+                var response = dispatcher.TestConnection();
 
                 if(response != null && (response.StatusCode == HttpStatusCode.OK))
                 {
@@ -295,7 +295,7 @@ namespace GartaTix.FTU.Actions.NetworkDiagnosis
                 {
                     logger.WarnFormat("RT Dispatcher resulted in status of {0}", response != null ? response.StatusCode.ToString() : "no response");
                 }
-                logger.WarnFormat("Tested RT Dispatcher: {0} resulted in {1}", dn.Uri, isConnected ? "Success" : "Failure");
+                logger.WarnFormat("Tested RT Dispatcher: {0} resulted in {1}", dispatcher.Uri, isConnected ? "Success" : "Failure");
             }
 
             var list = centralDispatcher.GetRTServers();
