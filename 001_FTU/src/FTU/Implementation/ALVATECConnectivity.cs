@@ -4,7 +4,6 @@ namespace GartaTix.FTU.Implementation
     using System.Collections.Generic;
     using System.Linq;
     using System.Net;
-    using System.Text;
 
     using Network;
     using Network.Data;
