@@ -19,7 +19,8 @@ namespace GartaTix.Tests
         [InlineData("Fix Outlook Add-Ins", "Outlook")]
         [InlineData("Fix OneNote Add-Ins", "OneNote")]
         [InlineData("Fix Outlook Add-Ins", "Outlook", @"Wow6432Node\Interface")]
-        public void FixAddInsEnablesDisabledItemsAndIntegration(string actionName, string app, string typeLibInterface = "Interface")
+        [InlineData("Fix Outlook Add-Ins", "Outlook", "Interface", @"Wow6432Node\Interface")]
+        public void FixAddInsEnablesDisabledItemsAndIntegration(string actionName, string app, params string[] typeLibInterfaces)
         {
             using (var machine = new Machine())
             {
@@ -27,7 +28,10 @@ namespace GartaTix.Tests
                 machine.SetValues(Registry.CurrentUser, resiliency + @"\DisabledItems", "1", new byte[] { 1 });
                 machine.SetValues(Registry.CurrentUser, @"SOFTWARE\CyveLia\Setup\Office", app, 0);
                 machine.SetValues(Registry.ClassesRoot, "TypeLib");
-                machine.SetValues(Registry.ClassesRoot, typeLibInterface + @"\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version", "9.6");
+                foreach (var typeLibInterface in typeLibInterfaces.DefaultIfEmpty("Interface"))
+                {
+                    machine.SetValues(Registry.ClassesRoot, typeLibInterface + @"\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version", "9.6");
+                }
                 var wordStartup = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Microsoft\\Word\\STARTUP");
                 var newStartup = !Directory.Exists(wordStartup);
                 Directory.CreateDirectory(wordStartup);

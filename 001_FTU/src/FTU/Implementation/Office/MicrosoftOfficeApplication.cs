@@ -158,8 +158,8 @@ namespace GartaTix.FTU.Implementation.Office
             typelibVersion = crAccess.GetKeyValue(@"Interface\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version");
             typelibVersion64 = crAccess.GetKeyValue(@"Wow6432Node\Interface\{00063001-0000-0000-C000-000000000046}\TypeLib", "Version");
           
-            //typelib version can be stored in either place, so keep it if only one typelitVersion is not null
-            if (typelibVersion != null && typelibVersion64 == null)
+            //typelib version can be stored in either place, so keep the native one if it is not null, else the Wow6432Node one
+            if (typelibVersion != null)
             {
                 typelibOutlookVersion = typelibVersion;
             }
