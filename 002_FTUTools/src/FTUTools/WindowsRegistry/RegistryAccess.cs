@@ -194,7 +194,7 @@ namespace FTUTools.WindowsRegistry
             try
             {
                 logger.InfoFormat("Creating from {0} new subkey:{1}", baseRegistry.Name, newSubKey);
-                baseRegistry.CreateSubKey(manageWow64NodeKeys(newSubKey));
+                baseRegistry.CreateSubKey(manageWow64NodeKeys(newSubKey))?.Close();
             }
             catch (System.Security.SecurityException e)
             {
@@ -414,6 +414,7 @@ namespace FTUTools.WindowsRegistry
 
         /// <summary>
         /// If the Registry value is binary returns the first null-separated segment containing ':\' padded with spaces for easier path parsing
+        /// and if it is a multi-string returns its strings one per line
         /// </summary>
         /// <param name="value"></param>
         /// <param name="kind"></param>
@@ -425,6 +426,10 @@ namespace FTUTools.WindowsRegistry
             {
                 returnString = Encoding.Unicode.GetString((byte[])value).Split(new char[] { '\0' }).FirstOrDefault(x => x.Contains(":\\"));
                 returnString = " " + returnString + " ";
+            }
+            else if (kind == RegistryValueKind.MultiString)
+            {
+                returnString = string.Join(Environment.NewLine, (string[])value);
             }
             else
             {
