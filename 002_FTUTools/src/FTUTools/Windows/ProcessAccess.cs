@@ -43,6 +43,10 @@ namespace FTUTools.Windows
                 {
                     logger.Error("Kill Process has already exited " + processName, e);
                 }
+                finally
+                {
+                    process.Dispose();
+                }
             }
         }
 
