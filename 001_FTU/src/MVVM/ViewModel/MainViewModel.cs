@@ -83,6 +83,7 @@ namespace GartaTix.MVVM.ViewModel {
             viewModels.Add(MainVM.HIGH_RISK, highRiskVM);
             viewModels.Add(MainVM.RUN, runVM);
             viewModels.Add(MainVM.COMPASS_LOADING, compassVM);
+            viewModels.Add(MainVM.ELEVATED, new ElevateViewModel());
 
             logger.InfoFormat("The GartaTix is currently running under the Windows Account {0}", permissions.GetUser());
 
@@ -98,7 +99,7 @@ namespace GartaTix.MVVM.ViewModel {
         public void ElevateView() {
             var viewModel = viewModels[MainVM.ELEVATED] as ElevateViewModel;
             viewModel.Preprocess();
-            currentView = viewModel;
+            CurrentMainViewModel = viewModel;
         }
 
         /// <summary>
