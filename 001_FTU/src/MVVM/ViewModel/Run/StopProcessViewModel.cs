@@ -228,8 +228,11 @@ namespace GartaTix.MVVM.ViewModel.Run
             refresh = true;
             while (refresh)
             {
-                refreshProcesses(uiDispatcher);
-                checkAllowContinue();
+                uiDispatcher.Invoke(new Action(() =>
+                {
+                    refreshProcesses(uiDispatcher);
+                    checkAllowContinue();
+                }));
                 Thread.Sleep(5000);
             }
         }
