@@ -129,7 +129,10 @@ namespace GartaTix.Application
                 return false;
             }
 
-            return key.GetValueNames().Contains("MSI_PROD_CODE") && key.GetValueKind("MSI_PROD_CODE") == RegistryValueKind.String;
+            using (key)
+            {
+                return key.GetValueNames().Contains("MSI_PROD_CODE") && key.GetValueKind("MSI_PROD_CODE") == RegistryValueKind.String;
+            }
         }
     }
 }

@@ -20,6 +20,7 @@ namespace GartaTix.Application
         public List<ActionDisplay> GetCompassActions(string username, string serial)
         {
             List<Guid> result = new List<Guid>();
+            CompassServiceClient client = null;
             try
             {
                 WSHttpBinding binding = new WSHttpBinding();
@@ -29,12 +30,14 @@ namespace GartaTix.Application
 
                 EndpointAddress address = new EndpointAddress("https://support.vendor.example/WebService/CompassService.svc");
 
-                CompassServiceClient client = new CompassServiceClient(binding, address);
+                client = new CompassServiceClient(binding, address);
 
                 result.AddRange(client.GetSerialIssues(username, serial));
+                client.Close();
             }
             catch (Exception)
             {
+                client?.Abort();
             }
 
             return mapCompassToActions(result);

@@ -50,6 +50,7 @@ namespace GartaTix.FTU.Implementation
             request.Method = "GET";
             request.Timeout = 5000;
             HttpWebResponse response = (HttpWebResponse)request.GetResponse();
+            response.Close();
         }
 
         private bool ValidateCyveliaCertificate(object sender, X509Certificate certificate, X509Chain chain, SslPolicyErrors sslPolicyErrors)

@@ -47,13 +47,15 @@ namespace GartaTix.MVVM.ViewModel.Run {
             var needed = false;
 
             try {
-                var web = new WebClient();
-                web.DownloadString("http://www.cyvelia.com");
+                using (var web = new WebClient()) {
+                    web.DownloadString("http://www.cyvelia.com");
+                }
             } catch (WebException e) {
                 if (e.Response != null && ((HttpWebResponse)e.Response).StatusCode == HttpStatusCode.ProxyAuthenticationRequired) {
                     logger.Info("Proxy needed, appears to be basic auth", e);
                     needed = true;
                 }
+                e.Response?.Close();
             }
 
             return needed;
