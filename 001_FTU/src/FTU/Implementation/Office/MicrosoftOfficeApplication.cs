@@ -638,7 +638,7 @@ namespace GartaTix.FTU.Implementation.Office
         public void DeleteTemplates(string folderName, string appName, List<string> filePatterns)
         {
 
-            string dateString = System.DateTime.Now.ToString("yyyyMMdd-hhmm");
+            string dateString = System.DateTime.Now.ToString("yyyyMMdd-HHmm");
 
             //The directory to check for template files
             String microsoftSpecialFolder = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
