@@ -74,9 +74,9 @@ namespace GartaTix.FTU.Implementation
 
             StringBuilder stBuilder = new StringBuilder(uri);
             stBuilder.Append("?Username=");
-            stBuilder.Append(this.settings["Username"]);
+            stBuilder.Append(WebUtility.UrlEncode(this.settings["Username"]));
             stBuilder.Append("&Serial=");
-            stBuilder.Append(this.settings["Serial"]);
+            stBuilder.Append(WebUtility.UrlEncode(this.settings["Serial"]));
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(stBuilder.ToString());
 
             try

@@ -40,9 +40,9 @@ namespace GartaTix.FTU.Implementation.Network.Data
 
             StringBuilder stBuilder = new StringBuilder(this.uri);
             stBuilder.Append("?Username=");
-            stBuilder.Append(username);
+            stBuilder.Append(WebUtility.UrlEncode(username));
             stBuilder.Append("&Serial=");
-            stBuilder.Append(serial);
+            stBuilder.Append(WebUtility.UrlEncode(serial));
             HttpWebRequest webRequest = (HttpWebRequest)WebRequest.Create(stBuilder.ToString());
 
             try
