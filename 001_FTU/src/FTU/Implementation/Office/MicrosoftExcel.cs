@@ -42,7 +42,7 @@ namespace GartaTix.FTU.Implementation.Office
 
             foreach (var ver in this.versions.Keys)
             {
-                success = success && this.enableVersionAutomation(access, this.versions[ver]);
+                success = this.enableVersionAutomation(access, this.versions[ver]) && success;
             }
 
             return success;
