@@ -26,7 +26,10 @@ namespace GartaTix
         {
             WindowBorder.SetValue(Border.BorderBrushProperty, bc.ConvertFrom("#00AEEF"));
             if (e.ChangedButton == MouseButton.Left)
+            {
                 this.DragMove();
+                DockPanel_MouseUp(sender, e);
+            }
         }
 
         private void DockPanel_MouseUp(object sender, MouseButtonEventArgs e)
